@@ -112,7 +112,7 @@ public class Bullet : MonoBehaviour {
 			this.targetData.entity.tag == "Gucci" ? "GucciHit" :
 			this.targetData.entity.tag == "Silkroad" ? "SilkHit" :
 			this.gameObject.tag == "SumoWrestler" ? "SumoHit" :
-			cutinData.cutinType == CutinDataStruct.CutinType.TYPE_A ? "HitTarget01" :
+			cutinData.cutinType == CutinType.Slash ? "HitTarget01" :
 			"HitTarget02";
 		AudioManager.Instance.ControllSE(hitType, "Play");
 		// Logs the unlock event only the first time this cut-in enters the collection.
