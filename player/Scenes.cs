@@ -13,6 +13,7 @@ namespace Player
         public static void Register()
         {
             Host.RegisterScene("title_scene", Title);
+            Host.RegisterScene("game_scene", Game);
             Host.RegisterScene("debug_scene", Debug);
         }
 
