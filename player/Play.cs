@@ -132,7 +132,10 @@ namespace Player
                         w.WriteLine("  " + go.name + ": " + text.text.Replace("\n", " / "));
                     Image image = go.GetComponent<Image>();
                     if (image && image.enabled && image.color.a > 0 && image.sprite)
-                        w.WriteLine("  " + go.name + ": <" + image.sprite.name + ">");
+                    {
+                        Color c = image.color;
+                        w.WriteLine("  " + go.name + ": <" + image.sprite.name + ">" + (c.r < 1 || c.g < 1 || c.b < 1 ? " tint " + c : string.Empty));
+                    }
                 }
             }
             return w.ToString();

@@ -14,6 +14,7 @@ namespace Player
         {
             Host.RegisterScene("title_scene", Title);
             Host.RegisterScene("game_scene", Game);
+            Host.RegisterScene("user_collection_scene", Collection);
             Host.RegisterScene("debug_scene", Debug);
         }
 
