@@ -47,6 +47,8 @@ namespace DG.Tweening
             return 7.5625f * t * t + 0.984375f;
         }
 
+        internal virtual bool Dead { get { return killed; } }
+
         internal void Complete()
         {
             Goto(duration);
@@ -61,6 +63,8 @@ namespace DG.Tweening
         internal Action start;
         internal Action<float> apply;
         private bool started;
+
+        internal override bool Dead { get { return killed || !target; } }
 
         internal override bool Goto(float time)
         {
@@ -119,7 +123,10 @@ namespace DG.Tweening
             float local = Eased(elapsed) * duration;
             foreach (KeyValuePair<float, Tween> entry in tweens)
             {
-                if (local >= entry.Key && !entry.Value.killed) entry.Value.Goto(local - entry.Key);
+                Tween t = entry.Value;
+                if (local < entry.Key || t.killed || (t.elapsed >= t.duration && t.elapsed > 0)) continue;
+                // A tween whose target is gone ends the whole sequence, callbacks included.
+                if (!t.Goto(local - entry.Key) && t.Dead) return !(killed = true);
             }
             // Callbacks were added in time order; each fires once, in order.
             while (callbacksFired < callbacks.Count && callbacks[callbacksFired].Key <= local && !killed)
@@ -135,7 +142,11 @@ namespace DG.Tweening
     {
         internal static readonly List<Tween> active = new List<Tween>();
 
-        static TweenManager() { Host.TweenUpdate += Update; }
+        static TweenManager()
+        {
+            Host.TweenUpdate += Update;
+            Host.Resetting += active.Clear;
+        }
 
         internal static T Add<T>(T t) where T : Tween
         {
