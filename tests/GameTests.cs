@@ -437,4 +437,81 @@ public class GameTests : Harness
         Run("wait 1.3");
         Assert.NotEqual(y, target.localPosition.y);
     }
+
+    [Fact]
+    public void ComboBonusClimbsByTierAndStopsAtOneHundred()
+    {
+        StartGame();
+        float[] expected = { 10, 30, 80, 150, 250, 450, 950, 1750, 2750, 4750 };
+        for (int tier = 0; tier < 10; tier++)
+        {
+            for (int i = 0; i < 10; i++) User.IncrementComboCount();
+            Assert.Equal(expected[tier] + (tier + 1 < 10 ? new[] { 2, 5, 7, 10, 20, 50, 80, 100, 200 }[tier] : 250), User.comboBonus);
+        }
+        User.IncrementComboCount();
+        Assert.Equal(100, User.comboCount);
+        Assert.Equal(5000f, User.comboBonus);
+    }
+
+    [Fact]
+    public void ScoreBonusAndPlayCountBonusAreClamped()
+    {
+        StartGame();
+        User.cutinBonus = 9000f;
+        CutinManager.Instance.dispScoreAndBonusText(CutinManager.Instance.bonusTextObj);
+        User.StartCoroutine(User.AddCutinBonus(2f));
+        Run("tap");
+        Assert.Equal(9999f, User.cutinBonus);
+        User.comboBonus = 1e20f;
+        Assert.InRange(User.getPointWithBonus(100), 9.9e17, 1.0e18);
+        Storage.savePlayCount(150);
+        Assert.Equal(2.5f, User.getPlayCountBonus());
+        Storage.savePlayCount(200000);
+        Assert.Equal(999f, User.getPlayCountBonus());
+        Assert.Equal(500 * 200000L + 2500, User.getBonusPointByReward());
+    }
+
+    [Fact]
+    public void FeverChanceIsNotRolledDuringFeverOrWithoutAMovie()
+    {
+        StartGame();
+        FeverManager fever = FeverManager.Instance;
+        fever.feverChanceRate = 100;
+        fever.feverStartTime = 1f;
+        fever.resetFeverChanceAtRandom();
+        Assert.False(fever.isFeverChance);
+        fever.feverStartTime = 0;
+        AdfurikunManager.Instance.movieReady = false;
+        fever.resetFeverChanceAtRandom();
+        Assert.False(fever.isFeverChance);
+        fever.feverChanceRate = -1;
+        AdfurikunManager.Instance.movieReady = true;
+        fever.resetFeverChanceAtRandom();
+        Assert.False(fever.isFeverChance);
+    }
+
+    [Fact]
+    public void MissZoneExitIsClassifiedBySideThenBackThenFront()
+    {
+        var cases = new (Vector3 at, Vector3 velocity, string cutin)[]
+        {
+            (new Vector3(0, 0.8f, -2.5f), new Vector3(3, 0, 0), ".MissRight"),
+            (new Vector3(-0.3f, 0.8f, -1.45f), new Vector3(-3, 0, 0), ".MissLeft"),
+            (new Vector3(0, 0.8f, -2.5f), new Vector3(0, 0, 3), ".MissBack"),
+            (new Vector3(0, 0.8f, -3.95f), new Vector3(0, -3, 0), ".MissFront"),
+        };
+        foreach (var c in cases)
+        {
+            StartGame();
+            GameObject bullet = BulletInHand;
+            bullet.layer = LayerMask.NameToLayer("BulletLaunched");
+            bullet.transform.localPosition = c.at;
+            bullet.GetComponent<Rigidbody>().useGravity = false;
+            bullet.GetComponent<Rigidbody>().velocity = c.velocity;
+            Play.Wait(0.5f);
+            Transform shown = GameObject.Find("CutinParent").transform.GetChild(0);
+            Assert.True(shown.name.EndsWith(c.cutin), c.cutin + " got " + shown.name + " at " + bullet.transform.position);
+            Assert.NotNull(shown.FindChild("NearMiss"));
+        }
+    }
 }
