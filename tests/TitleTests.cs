@@ -89,6 +89,19 @@ public class TitleTests : Harness
     }
 
     [Fact]
+    public void StartAndCollectionEachLoadTheirSceneOnce()
+    {
+        Start();
+        Run("click BtnStart", "click BtnStart");
+        Assert.Single(Printed().Split('\n'), l => l.Contains("[analytics] game start"));
+        Run("wait 0.1");
+        Assert.Equal("game_scene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Run("scene title_scene", "click BtnCollection", "click BtnCollection", "wait 0.1");
+        Assert.Single(Printed().Split('\n'), l => l.Contains("[analytics] user collection"));
+        Assert.Equal("user_collection_scene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void TitleButtonsTweetRankAndLink()
     {
         Start();
