@@ -40,10 +40,17 @@ public class AdfurikunManager : SingletonMonoBehaviour<AdfurikunManager>
         return movieReady;
     }
 
-    /// <summary>Plays the reward movie through to its end and closes it.</summary>
+    /// <summary>Plays the reward movie through to its end and closes it on the next frame.</summary>
     public void moviePlay()
     {
-        Debug.Log("[ad] reward movie played");
+        Debug.Log("[ad] reward movie playing");
+        StartCoroutine(PlayMovie());
+    }
+
+    private IEnumerator PlayMovie()
+    {
+        yield return null;
+        Debug.Log("[ad] reward movie finished and closed");
         onMovieFinishedPlaying.Invoke();
         onMovieClose.Invoke();
     }

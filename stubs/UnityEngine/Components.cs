@@ -177,7 +177,7 @@ namespace UnityEngine
             playing = true;
             paused = false;
             startedAt = Time.time;
-            Debug.Log("[sound] " + clip.name + (AudioListener.volume == 0 ? " (listener silent)" : string.Empty));
+            Debug.Log("[sound] " + clip.name);
         }
 
         public void Stop() { playing = false; paused = false; }
