@@ -442,11 +442,12 @@ public class GameTests : Harness
     public void ComboBonusClimbsByTierAndStopsAtOneHundred()
     {
         StartGame();
-        float[] expected = { 10, 30, 80, 150, 250, 450, 950, 1750, 2750, 4750 };
-        for (int tier = 0; tier < 10; tier++)
+        // Totals at combo 10, 20, … 100: each hit adds its tier's step (1, 2, 5, 7, 10, 20, 50, 80, 100, 200, then 250).
+        float[] expected = { 12, 35, 87, 160, 270, 500, 1030, 1850, 2950, 5000 };
+        foreach (float total in expected)
         {
             for (int i = 0; i < 10; i++) User.IncrementComboCount();
-            Assert.Equal(expected[tier] + (tier + 1 < 10 ? new[] { 2, 5, 7, 10, 20, 50, 80, 100, 200 }[tier] : 250), User.comboBonus);
+            Assert.Equal(total, User.comboBonus);
         }
         User.IncrementComboCount();
         Assert.Equal(100, User.comboCount);
@@ -513,5 +514,27 @@ public class GameTests : Harness
             Assert.True(shown.name.EndsWith(c.cutin), c.cutin + " got " + shown.name + " at " + bullet.transform.position);
             Assert.NotNull(shown.FindChild("NearMiss"));
         }
+    }
+
+    [Fact]
+    public void ThrowAfterABucketHitWithTheSameItemIsJudgedOnItsOwn()
+    {
+        Start();
+        UserCollectionData data = Storage.loadUserCollectionAll();
+        data.unlockList = data.unlockList.ConvertAll(b => false);
+        Storage.saveUserCollectionAll(data);
+        Storage.saveUserCollection(1);
+        Storage.saveUserCollection(33);
+        Storage.saveTutorialCompleted(StorageKeyName.TUTORIAL_START_COMPLETED, true);
+        Run("scene game_scene", "wait 0.5");
+        GameObject bullet = BulletInHand;
+        bullet.layer = LayerMask.NameToLayer("BulletLaunched");
+        bullet.transform.localPosition = new Vector3(0, 0.8f, -2.75f);
+        bullet.GetComponent<Rigidbody>().velocity = new Vector3(0, -3, 0);
+        Play.Wait(4);
+        Assert.Equal(1, User.comboCount);
+        string printed = ThrowWide();
+        Assert.Contains("[sound] Miss", printed);
+        Assert.DoesNotContain("[sound] NearMiss", printed);
     }
 }

@@ -60,7 +60,9 @@ namespace UnityEngine
         public bool useGravity = true;
         public float mass = 1f;
         internal bool stopped;
-        internal readonly HashSet<Collider> insideTriggers = new HashSet<Collider>();
+        internal HashSet<Collider> insideTriggers = new HashSet<Collider>();
+
+        internal override void Cloned() { insideTriggers = new HashSet<Collider>(); }
 
         /// <summary>As the engine's default mode: force × fixed step / mass is added to the velocity.</summary>
         public void AddForce(Vector3 force)
@@ -119,7 +121,9 @@ namespace UnityEngine
     {
         public float stateLength = 1f;
         internal float activatedAt;
-        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        private Dictionary<string, bool> bools = new Dictionary<string, bool>();
+
+        internal override void Cloned() { bools = new Dictionary<string, bool>(bools); }
 
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }

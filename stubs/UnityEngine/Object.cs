@@ -143,6 +143,9 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
+
+        /// <summary>Called on a copy made by Instantiate, to give it state of its own.</summary>
+        internal virtual void Cloned() { }
     }
 
     public class Behaviour : Component
@@ -260,6 +263,12 @@ namespace UnityEngine
     {
         internal bool awoken;
         internal bool started;
+
+        internal override void Cloned()
+        {
+            awoken = false;
+            started = false;
+        }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine, null); }
 
