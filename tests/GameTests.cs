@@ -304,6 +304,7 @@ public class GameTests : Harness
         Run("click BtnRetry", "wait 0.2");
         Assert.Equal(3, User.restLife);
         Assert.Equal(0, User.score);
+        Assert.Equal(string.Format("{0:#,##0}", final), TextOf("BestScore"));
         Assert.True(GameObject.Find("CanvasPlay").GetComponent<Canvas>().enabled);
     }
 
