@@ -126,7 +126,6 @@ namespace UnityEngine
         internal override void Cloned() { bools = new Dictionary<string, bool>(bools); }
 
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

@@ -16,13 +16,11 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static int frameCount { get; private set; }
 
         internal static void Advance()
         {
             deltaTime = FrameLength * timeScale;
             time += deltaTime;
-            frameCount++;
         }
 
         internal static void Reset()
@@ -30,7 +28,6 @@ namespace UnityEngine
             time = 0;
             deltaTime = 0;
             timeScale = 1f;
-            frameCount = 0;
         }
     }
 
@@ -98,10 +95,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation
-    {
-        public bool isDone { get { return Runtime.pendingScene == null; } }
-    }
+    public class AsyncOperation { }
 
     public static class Debug
     {

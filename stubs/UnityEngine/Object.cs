@@ -76,8 +76,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -169,8 +167,6 @@ namespace UnityEngine
 
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 world = position;
@@ -204,8 +200,6 @@ namespace UnityEngine
             set { euler = new Vector3(Wrap(value.x), Wrap(value.y), Wrap(value.z)); }
         }
 
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
-
         private static float Wrap(float angle)
         {
             float a = angle % 360f;
@@ -222,7 +216,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
         public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
