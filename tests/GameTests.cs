@@ -420,8 +420,8 @@ public class GameTests : Harness
         Assert.Null(GameObject.Find("BtnTv"));
     }
 
-    [Fact]
-    public void MatchingTargetHopsAndPlaysItsAppearSound()
+    /// <summary>A new run where only item 1 and target 33, which reacts to it, are owned: every bullet is item 1.</summary>
+    private void StartOwningOnlyItemOneAndItsTarget()
     {
         Start();
         UserCollectionData data = Storage.loadUserCollectionAll();
@@ -430,6 +430,12 @@ public class GameTests : Harness
         Storage.saveUserCollection(1);
         Storage.saveUserCollection(33);
         Storage.saveTutorialCompleted(StorageKeyName.TUTORIAL_START_COMPLETED, true);
+    }
+
+    [Fact]
+    public void MatchingTargetHopsAndPlaysItsAppearSound()
+    {
+        StartOwningOnlyItemOneAndItsTarget();
         Printed();
         Run("scene game_scene", "wait 0.1");
         Assert.Contains("[sound] HikakinAppear", Printed());
@@ -520,13 +526,7 @@ public class GameTests : Harness
     [Fact]
     public void ThrowAfterABucketHitWithTheSameItemIsJudgedOnItsOwn()
     {
-        Start();
-        UserCollectionData data = Storage.loadUserCollectionAll();
-        data.unlockList = data.unlockList.ConvertAll(b => false);
-        Storage.saveUserCollectionAll(data);
-        Storage.saveUserCollection(1);
-        Storage.saveUserCollection(33);
-        Storage.saveTutorialCompleted(StorageKeyName.TUTORIAL_START_COMPLETED, true);
+        StartOwningOnlyItemOneAndItsTarget();
         Run("scene game_scene", "wait 0.5");
         GameObject bullet = BulletInHand;
         bullet.layer = LayerMask.NameToLayer("BulletLaunched");
