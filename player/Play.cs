@@ -64,7 +64,7 @@ namespace Player
         /// <summary>Presses a button that is active and on an enabled canvas; its onClick runs as the scene wired it.</summary>
         public static void Click(string name)
         {
-            Button button = Host.Roots().SelectMany(Visible).Select(go => go.GetComponent<Button>())
+            Button button = Host.Roots().SelectMany(go => Visible(go, 0f)).Select(go => go.GetComponent<Button>())
                 .FirstOrDefault(b => b && b.name == name);
             if (button == null)
             {
@@ -98,15 +98,19 @@ namespace Player
             Frames(1);
         }
 
-        /// <summary>Active objects under enabled canvases only.</summary>
-        private static System.Collections.Generic.IEnumerable<GameObject> Visible(GameObject go)
+        /// <summary>
+        /// Active objects under enabled canvases only, leaving out a UI object whose x, summed up to its
+        /// canvas, lies off the 640-wide design screen, as the engine draws and hits only what is on it.
+        /// </summary>
+        private static System.Collections.Generic.IEnumerable<GameObject> Visible(GameObject go, float x)
         {
             if (!go.activeInHierarchy) yield break;
             Canvas canvas = go.GetComponent<Canvas>();
             if (canvas != null && !canvas.enabled) yield break;
-            yield return go;
+            x = canvas != null ? 0f : x + go.transform.localPosition.x;
+            if (!(go.transform is RectTransform) || Math.Abs(x) <= 320f) yield return go;
             foreach (GameObject child in Host.Children(go))
-                foreach (GameObject v in Visible(child)) yield return v;
+                foreach (GameObject v in Visible(child, x)) yield return v;
         }
 
         /// <summary>The scene's name, then for each enabled canvas its visible texts and images.</summary>
@@ -119,7 +123,7 @@ namespace Player
             foreach (GameObject root in Host.Roots())
             {
                 bool header = false;
-                foreach (GameObject go in Visible(root))
+                foreach (GameObject go in Visible(root, 0f))
                 {
                     if (go.GetComponent<Canvas>() && go.transform.parent == null)
                     {

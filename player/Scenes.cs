@@ -75,15 +75,20 @@ namespace Player
             muteController.MuteOff = Build.Sprite("MuteOff");
             mute.GetComponent<Button>().onClick.AddListener(muteController.SwitchMute);
 
-            // Help: three pages side by side, moved one page width per step.
+            // Help: three pages side by side, one page width apart, so that the view placed for page n
+            // brings that page to x = 0; each page carries its own buttons.
             HelpController help = Build.Obj("HelpController", canvas).AddComponent<HelpController>();
             GameObject helpView = Build.Inactive(Build.Ui("Help", canvas));
             help.helpObj = helpView;
-            for (int page = 1; page <= 3; page++) Build.Image("HelpPage" + page, helpView);
+            for (int page = 1; page <= 3; page++)
+            {
+                GameObject helpPage = Build.Image("HelpPage" + page, helpView).gameObject;
+                helpPage.transform.localPosition = new Vector3(740f * (page - 2), 0f, 0f);
+                if (page < 3) Build.Button("BtnHelpNext", helpPage, help.MoveRight);
+                if (page > 1) Build.Button("BtnHelpBack", helpPage, help.MoveLeft);
+                Build.Button("BtnHelpClose", helpPage, help.CloseHelpView);
+            }
             Build.Button("BtnHelp", canvas, help.DispHelpView);
-            Build.Button("BtnHelpNext", helpView, help.MoveRight);
-            Build.Button("BtnHelpBack", helpView, help.MoveLeft);
-            Build.Button("BtnHelpClose", helpView, help.CloseHelpView);
 
             // Login bonus window: one thumbnail per day, named by its day number.
             GameObject window = Build.Canvas("LoginBonusWindow");

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Player;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -129,18 +130,32 @@ public class TitleTests : Harness
     }
 
     [Fact]
-    public void HelpOpensOnPageOneAndStepsOnePageWidth()
+    public void HelpShowsThePageInViewWithNextAndBackOnlyWherePagesFollow()
     {
         Start();
         Run("click BtnHelp");
-        Transform help = GameObject.Find("Help").transform;
-        Assert.Equal(740f, help.localPosition.x);
+        Assert.Equal("HelpPage1 BtnHelpNext BtnHelpClose", HelpOnScreen());
         Run("click BtnHelpNext");
-        Assert.Equal(0f, help.localPosition.x);
-        Run("click BtnHelpBack", "click BtnHelpNext", "click BtnHelpClose");
-        Assert.False(help.gameObject.activeSelf);
+        Assert.Equal("HelpPage2 BtnHelpNext BtnHelpBack BtnHelpClose", HelpOnScreen());
+        Run("click BtnHelpNext");
+        Assert.Equal("HelpPage3 BtnHelpBack BtnHelpClose", HelpOnScreen());
+        Printed();
+        Run("click BtnHelpNext");
+        Assert.Contains("no button BtnHelpNext on the screen", Printed());
+        Run("click BtnHelpBack", "click BtnHelpBack");
+        Assert.Equal("HelpPage1 BtnHelpNext BtnHelpClose", HelpOnScreen());
+        Run("click BtnHelpClose");
+        Assert.Equal(string.Empty, HelpOnScreen());
         Run("click BtnHelp");
-        Assert.Equal(740f, help.localPosition.x);
+        Assert.Equal("HelpPage1 BtnHelpNext BtnHelpClose", HelpOnScreen());
+    }
+
+    /// <summary>The help page and its buttons that the screen shows, by name.</summary>
+    private static string HelpOnScreen()
+    {
+        return string.Join(" ", Play.ScreenText().Split('\n').Select(line => line.Trim())
+            .Where(line => line.StartsWith("HelpPage") || line.StartsWith("BtnHelp") && !line.StartsWith("BtnHelp:"))
+            .Select(line => line.Substring(0, line.IndexOf(':'))));
     }
 
     [Fact]
