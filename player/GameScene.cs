@@ -81,7 +81,6 @@ namespace Player
             WindManager wind = Build.Obj("WindManager").AddComponent<WindManager>();
             wind.windmillObj = Build.Image("Windmill", play).gameObject;
             wind.windArrowObj = Build.Image("WindArrow", play).gameObject;
-            wind.windTextObj = text.windTextComp.gameObject;
             wind.windArrow01 = Build.Sprite("WindArrow1");
             wind.windArrow02 = Build.Sprite("WindArrow2");
             wind.windArrow03 = Build.Sprite("WindArrow3");
@@ -165,8 +164,6 @@ namespace Player
 
             UserStateManager user = Build.Obj("UserStateManager").AddComponent<UserStateManager>();
             user.comboFeedObj = feed;
-            user.addScoreTextObj = cutin.scoreTextObj;
-            user.addBonusTextObj = cutin.bonusTextObj;
 
             Main main = Build.Obj("Main").AddComponent<Main>();
             main.canvasPlay = play.GetComponent<Canvas>();
@@ -207,8 +204,6 @@ namespace Player
             main.gravityCorrected = -9.81f;
             main.mimDrag = 30;
             main.targetNum = 3;
-            main.rateComboRecover = 30;
-            main.rateGrantPoint = 30;
             main.ratePrimarySelection = 70;
         }
     }

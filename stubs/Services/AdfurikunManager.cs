@@ -27,7 +27,6 @@ public class AdfurikunManager : SingletonMonoBehaviour<AdfurikunManager>
     }
 
     public void showHeaderBanner() { Debug.Log("[ad] header banner shown"); }
-    public void hideHeaderBanner() { Debug.Log("[ad] header banner hidden"); }
     public void showFooterBanner() { Debug.Log("[ad] footer banner shown"); }
     public void hideFooterBanner() { Debug.Log("[ad] footer banner hidden"); }
     public void showRectBanner() { Debug.Log("[ad] rect banner shown"); }
