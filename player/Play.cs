@@ -61,7 +61,7 @@ namespace Player
             }
         }
 
-        /// <summary>Presses a button that is active and on an enabled canvas; its onClick runs as the scene wired it.</summary>
+        /// <summary>Presses a button that is active, on an enabled canvas and on the screen; its onClick runs as the scene wired it.</summary>
         public static void Click(string name)
         {
             Button button = Host.Roots().SelectMany(go => Visible(go, 0f)).Select(go => go.GetComponent<Button>())
