@@ -32,7 +32,7 @@ public class Bullet : MonoBehaviour {
 			Vector3 bulletPos = this.gameObject.transform.position;
 			// Classifies the exit point, checking x first: a bullet at x = 0.5 counts as "Right"
 			// even when its z is above -1.5. A point matching no band yields null, which NearMiss
-			// maps to no cut-in object.
+			// treats as a plain miss.
 			string missZone =
 				bulletPos.x < -0.4 ? "Left" :
 				bulletPos.x > 0.4 ? "Right" :
@@ -136,6 +136,10 @@ public class Bullet : MonoBehaviour {
 			missZone == "Left" ? bucketCutinData.missCutinL :
 			missZone == "Right" ? bucketCutinData.missCutinR :
 			null;
+		if (!cutinObj) {
+			Miss();
+			return;
+		}
 		CutinManager.Instance.DispCutinNearMiss(cutinObj);
 		AudioManager.Instance.ControllSE("NearMiss", "Play");
 		foreach (Transform child in GameObject.Find("Bullet").transform) {

@@ -499,7 +499,7 @@ public class GameTests : Harness
     }
 
     [Fact]
-    public void MissZoneExitIsClassifiedBySideThenBackThenFront()
+    public void MissZoneExitIsClassifiedBySideThenBackThenFrontElseAPlainMiss()
     {
         var cases = new (Vector3 at, Vector3 velocity, string cutin)[]
         {
@@ -507,6 +507,7 @@ public class GameTests : Harness
             (new Vector3(-0.3f, 0.8f, -1.45f), new Vector3(-3, 0, 0), ".MissLeft"),
             (new Vector3(0, 0.8f, -2.5f), new Vector3(0, 0, 3), ".MissBack"),
             (new Vector3(0, 0.8f, -3.95f), new Vector3(0, -3, 0), ".MissFront"),
+            (new Vector3(0, 0.8f, -3.9f), new Vector3(0, 0, -3), "CutinMiss"),
         };
         foreach (var c in cases)
         {
@@ -519,7 +520,7 @@ public class GameTests : Harness
             Play.Wait(0.5f);
             Transform shown = GameObject.Find("CutinParent").transform.GetChild(0);
             Assert.True(shown.name.EndsWith(c.cutin), c.cutin + " got " + shown.name + " at " + bullet.transform.position);
-            Assert.NotNull(shown.FindChild("NearMiss"));
+            Assert.Equal(c.cutin != "CutinMiss", shown.FindChild("NearMiss") != null);
         }
     }
 
