@@ -189,7 +189,7 @@ public class Main : MonoBehaviour {
 		SingletonMonoBehaviour<AudioManager>.Instance.ControllSE("Drag", "Stop");
 		arrowObj.transform.localEulerAngles = arrowStartEulerAngles;
 		cursorObj.GetComponent<RectTransform>().anchoredPosition = cursorStartRectPosition;
-		Sequence launchPadAnime = DOTween.Sequence();
+		Sequence launchPadAnime = DOTween.Sequence().SetTarget(bulletInstance.transform);
 		launchPadAnime.AppendInterval(0.2f);
 		launchPadAnime.Append(bulletInstance.transform.DOLocalMove(launchPadObj.transform.position, 0.2f));
 	}

@@ -127,6 +127,24 @@ public class GameTests : Harness
         Assert.Equal(bullet.transform.localPosition.x, GameObject.FindGameObjectWithTag("Shadow").transform.localPosition.x);
         Play.Wait(4);
         Assert.StartsWith(BulletInHand.name + ".", next);
+
+        // A drag released within 0.4 s of a cancel is not pulled back to the pad by the cancel's move.
+        Host.SetPointer(centre, true);
+        Play.Frames(1);
+        Host.SetPointer(new Vector2(centre.x, centre.y - 100), true);
+        Play.Frames(5);
+        Host.SetPointer(new Vector2(centre.x, centre.y + 50), true);
+        Play.Frames(1);
+        Host.SetPointer(new Vector2(centre.x, centre.y + 50), false);
+        Play.Frames(1);
+        Play.Drag(0, -150, 0.2f);
+        bullet = BulletInHand;
+        for (int i = 0; i < 20; i++)
+        {
+            float z = bullet.transform.localPosition.z;
+            Play.Frames(1);
+            Assert.True(bullet.transform.localPosition.z > z, "frame " + i);
+        }
     }
 
     private static Main FindMain() { return Find<Main>(); }

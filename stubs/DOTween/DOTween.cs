@@ -21,6 +21,7 @@ namespace DG.Tweening
         internal bool isPlaying = true;
         internal bool killed;
         internal bool nested;
+        internal object target;
 
         /// <summary>Moves to the given time from the start; returns false once the tween is over or dead.</summary>
         internal abstract bool Goto(float time);
@@ -59,16 +60,15 @@ namespace DG.Tweening
     /// <summary>A tween of one target: start captures the start value, apply sets the value at an eased 0–1 position.</summary>
     public sealed class Tweener : Tween
     {
-        internal UnityEngine.Object target;
         internal Action start;
         internal Action<float> apply;
         private bool started;
 
-        internal override bool Dead { get { return killed || !target; } }
+        internal override bool Dead { get { return killed || !(target as UnityEngine.Object); } }
 
         internal override bool Goto(float time)
         {
-            if (killed || !target) return false;
+            if (Dead) return false;
             if (!started)
             {
                 started = true;
@@ -180,6 +180,13 @@ namespace DG.Tweening
             t.ease = ease;
             return t;
         }
+
+        /// <summary>Lets DOKill on that target end this tween, a sequence included.</summary>
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            t.target = target;
+            return t;
+        }
     }
 
     public static class ShortcutExtensions
@@ -260,7 +267,7 @@ namespace DG.Tweening
         public static int DOKill(this Transform t, bool complete = false)
         {
             int count = 0;
-            foreach (Tweener tw in TweenManager.active.OfType<Tweener>().Where(x => ReferenceEquals(x.target, t)).ToArray())
+            foreach (Tween tw in TweenManager.active.Where(x => ReferenceEquals(x.target, t)).ToArray())
             {
                 if (complete) tw.Complete();
                 tw.killed = true;
