@@ -326,9 +326,9 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
     /// </summary>
     public void ControllSE(string soundType, string playType)
     {
-        // This check also blocks "Stop", so a looping RollCount started before muting keeps
-        // running while muted.
-        if (this.isMute)
+        // Only "Play" is blocked while muted, so a looping RollCount started before muting still
+        // stops when asked.
+        if (this.isMute && playType == "Play")
         {
             return;
         }
