@@ -289,7 +289,7 @@ public class UserStateManager : SingletonMonoBehaviour<UserStateManager>
 
         yield return new WaitForSeconds(0.5f);
         // 最終スコア
-        resultFinalScore = (resultFinalScore > limitFinalScore/getPlayCountBonus()) ? limitFinalScore : (long)Mathf.Floor(resultScore * getPlayCountBonus());
+        resultFinalScore = (resultScore > limitFinalScore/getPlayCountBonus()) ? limitFinalScore : (long)Mathf.Floor(resultScore * getPlayCountBonus());
         SingletonMonoBehaviour<TextManager>.Instance.UpdateResultText("FinalScore");
         SingletonMonoBehaviour<AudioManager>.Instance.ControllSE("Drum", "Play");
         ReportScore(resultFinalScore);

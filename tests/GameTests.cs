@@ -495,6 +495,10 @@ public class GameTests : Harness
         Storage.savePlayCount(200000);
         Assert.Equal(999f, User.getPlayCountBonus());
         Assert.Equal(500 * 200000L + 2500, User.getBonusPointByReward());
+        User.score = 2000000000000000;
+        User.StartCoroutine(User.CalculateResult());
+        Run("wait 1.6");
+        Assert.Equal(999999999999999995, User.resultFinalScore);
     }
 
     [Fact]
