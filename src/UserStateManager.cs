@@ -252,8 +252,8 @@ public class UserStateManager : SingletonMonoBehaviour<UserStateManager>
     public long GetGotPoint()
     {
         // resultFinalScore/10 is long division, so the floor is already applied, e.g. 12345 gives
-        // 1234.
-        return (long)(Mathf.Floor(resultFinalScore/10));
+        // 1234, and no float rounding touches large scores.
+        return resultFinalScore/10;
     }
 
     /// <summary>
