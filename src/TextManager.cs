@@ -204,7 +204,7 @@ public class TextManager : SingletonMonoBehaviour<TextManager>
         {
             message = "<color=yellow>90コンボ！ここまで来たら最後までいこう！</color>";
         }
-        else if (comboCount == 99)
+        else if (comboCount == 100)
         {
             message = "<color=yellow>100コンボ！おめでとう！参りました！</color>";
         }
