@@ -42,6 +42,8 @@ public class BackGroundController : MonoBehaviour {
                     }
                 }
             }    
+            // With no usable target there is nothing to hop.
+            if (targetList.Count == 0) return;
             #region dotween
             int randomNo = Mathf.FloorToInt(UnityEngine.Random.Range(0,targetList.Count));
             targetList[randomNo].transform.DOLocalJump(targetList[randomNo].transform.localPosition, 100, 2, 0.5f)
