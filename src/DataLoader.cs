@@ -36,9 +36,9 @@ public class DataLoader : MonoBehaviour {
 			
 			// アンロックできないならさらに半透明にする
 			if(!isUnlockAvailable) {
-				// Color is never reset to white here, so it stays greyed even after the item
-				// becomes available.
 				GetComponent<Image>().color = new Color32(100, 100, 100, 255);
+			} else {
+				GetComponent<Image>().color = new Color32(255, 255, 255, 255);
 			}
 
 			yield return new WaitForSeconds (1.5f);
