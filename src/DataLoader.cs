@@ -49,25 +49,23 @@ public class DataLoader : MonoBehaviour {
 		switch(category) {
 			case Category.bullet:
 				bulletData = SingletonMonoBehaviour<ItemManager>.Instance.getItemDataById(id);
-				// The sprite uses isUnlock from the previous load, so a fresh unlock shows on the
-				// next 1.5 s poll.
-				GetComponent<Image>().sprite = isUnlock ? bulletData.thumb : bulletData.thumbLock;
 				isUnlock = SingletonMonoBehaviour<StorageManager>.Instance.loadUserCollection(bulletData.id);
+				GetComponent<Image>().sprite = isUnlock ? bulletData.thumb : bulletData.thumbLock;
 				isUnlockAvailable = isUnlockBulletAvailable(bulletData);
 				// Feeds the scene-wide unlock alert; each id writes its own entry.
 				SingletonMonoBehaviour<UCTextManager>.Instance.bulletUnlockAvailableDict[id] = !isUnlock && isUnlockAvailable;
 				break;
 			case Category.target:
 				targetData = SingletonMonoBehaviour<ItemManager>.Instance.getTargetDataById(id);
-				GetComponent<Image>().sprite = isUnlock ? targetData.thumb : targetData.thumbLock;
 				isUnlock = SingletonMonoBehaviour<StorageManager>.Instance.loadUserCollection(targetData.id);
+				GetComponent<Image>().sprite = isUnlock ? targetData.thumb : targetData.thumbLock;
 				isUnlockAvailable = isUnlockTargetAvailable(targetData);
 				SingletonMonoBehaviour<UCTextManager>.Instance.targetUnlockAvailableDict[id] = !isUnlock && isUnlockAvailable;
 				break;
 			case Category.cutin:
 				cutinData = SingletonMonoBehaviour<ItemManager>.Instance.getCutinDataById(id);
-				GetComponent<Image>().sprite = isUnlock ? cutinData.thumb : cutinData.thumbLock;
 				isUnlock = SingletonMonoBehaviour<StorageManager>.Instance.loadUserCollection(cutinData.id);
+				GetComponent<Image>().sprite = isUnlock ? cutinData.thumb : cutinData.thumbLock;
 				// Cutins cannot be bought, so they count as available only once unlocked.
 				isUnlockAvailable = isUnlock;
 				break;
