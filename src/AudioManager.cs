@@ -133,7 +133,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 
         this.DragSrc = gameObject.AddComponent<AudioSource>();
         this.DragSrc.clip = this.Drag;
-        this.DragSrc.volume = (float)1.0;
+        this.DragSrc.volume = 1f;
 
         this.Launch01Src = gameObject.AddComponent<AudioSource>();
         this.Launch01Src.clip = this.Launch01;
@@ -273,11 +273,11 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
     /// is.
     /// </summary>
     public void VolumeOff() {
-        AudioListener.volume = (float)0;
+        AudioListener.volume = 0f;
     }
 
     public void VolumeOn(){
-        AudioListener.volume = (float)1;
+        AudioListener.volume = 1f;
     }
 
     public void PauseBGM() {

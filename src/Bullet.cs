@@ -78,7 +78,7 @@ public class Bullet : MonoBehaviour {
 	private void Miss() {
 		this.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		this.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
-		GameObject effectInstance = Instantiate(this.hitEffectObj, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+		GameObject effectInstance = Instantiate(this.hitEffectObj, this.gameObject.transform.position, Quaternion.identity);
 		Destroy(effectInstance, 1);
 		AudioManager.Instance.ControllSE("Collision", "Play");
 		AudioManager.Instance.ControllSE("Miss", "Play");

@@ -16,9 +16,9 @@ public class CanvasScalerSwitcher : MonoBehaviour
 		float wateRatio = this.height / this.width;
 
 		if (wateRatio > baseRatio){
-			base.gameObject.GetComponent<CanvasScaler>().matchWidthOrHeight = 1f;
+			this.gameObject.GetComponent<CanvasScaler>().matchWidthOrHeight = 1f;
 		} else{
-            base.gameObject.GetComponent<CanvasScaler>().matchWidthOrHeight = 0;
+            this.gameObject.GetComponent<CanvasScaler>().matchWidthOrHeight = 0;
 		}
     }
 }

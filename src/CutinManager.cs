@@ -49,7 +49,7 @@ public class CutinManager : SingletonMonoBehaviour<CutinManager> {
 	public void DispCutinMiss() {
 		this.isCutinPlaying = true;
 		this.cutinType = "Miss";
-		this.cutinInstance = Instantiate(this.cutinMissObj) as GameObject;
+		this.cutinInstance = Instantiate(this.cutinMissObj);
 		this.cutinInstance.transform.SetParent(this.parentObj.transform, false);
 		Sequence mySequence = DOTween.Sequence();
 		if (FeverManager.Instance.IsFever()) {
@@ -70,9 +70,9 @@ public class CutinManager : SingletonMonoBehaviour<CutinManager> {
 	public void DispCutinNearMiss(GameObject cutinObj) {
 		this.isCutinPlaying = true;
 		this.cutinType = "NearMiss";
-		this.cutinInstance = Instantiate(cutinObj) as GameObject;
+		this.cutinInstance = Instantiate(cutinObj);
 		this.cutinInstance.transform.SetParent(this.parentObj.transform, false);
-		GameObject nearMissInstance = Instantiate(this.nearMissObj) as GameObject;
+		GameObject nearMissInstance = Instantiate(this.nearMissObj);
 		nearMissInstance.transform.SetParent(this.cutinInstance.transform, false);
 		TweenCallback callbackMethod = new TweenCallback(FinishMissCutin);
 		PlayCutin(callbackMethod);
@@ -86,7 +86,7 @@ public class CutinManager : SingletonMonoBehaviour<CutinManager> {
 		BucketCutinDataStruct bucketCutinData = SingletonMonoBehaviour<ItemManager>.Instance.getBucketCutinDataByTagName(bulletTag);
 		this.isCutinPlaying = true;
 		this.cutinType = "Bucket";
-		this.cutinInstance = Instantiate(bucketCutinData.successCutin) as GameObject;
+		this.cutinInstance = Instantiate(bucketCutinData.successCutin);
 		this.cutinInstance.transform.SetParent(this.parentObj.transform, false);
 		// "F0" shows whole points with no decimals, e.g. 120.
 		this.scoreTextObj.GetComponent<Text>().text = "+" + this.addPoint.ToString("F0");
@@ -100,7 +100,7 @@ public class CutinManager : SingletonMonoBehaviour<CutinManager> {
 		this.addBonusRate = cutinData.bonusRate;
 		this.isCutinPlaying = true;
 		this.cutinType = "Target";
-		this.cutinInstance = Instantiate(cutinData.entity) as GameObject;
+		this.cutinInstance = Instantiate(cutinData.entity);
 		this.cutinInstance.transform.SetParent(this.parentObj.transform, false);
 		// "F1" shows one decimal, e.g. a rate of 1.5 reads "×1.5".
 		this.bonusTextObj.GetComponent<Text>().text = "×" + this.addBonusRate.ToString("F1");
@@ -113,7 +113,7 @@ public class CutinManager : SingletonMonoBehaviour<CutinManager> {
 		if (FeverManager.Instance.IsFever()) {
 			PlayCutinInFever(callbackMethod);
 		} else {
-			GameObject coverEffectInstance = Instantiate(this.coverEffectObj) as GameObject;
+			GameObject coverEffectInstance = Instantiate(this.coverEffectObj);
 			coverEffectInstance.transform.SetParent(this.cutinInstance.transform, false);
 			Sequence mySequence = DOTween.Sequence();
 			mySequence.Append(
@@ -136,7 +136,7 @@ public class CutinManager : SingletonMonoBehaviour<CutinManager> {
 	/// Same steps as the normal cut-in at half speed and without the tutorial check.
 	/// </summary>
 	private void PlayCutinInFever(TweenCallback callbackMethod){
-		GameObject coverEffectInstance = Instantiate(this.coverEffectObj) as GameObject;
+		GameObject coverEffectInstance = Instantiate(this.coverEffectObj);
 		coverEffectInstance.transform.SetParent(this.cutinInstance.transform, false);
 		Sequence mySequence = DOTween.Sequence();
 		mySequence.Append(
@@ -155,7 +155,7 @@ public class CutinManager : SingletonMonoBehaviour<CutinManager> {
 	
 
 	private void DispAppearanceEffect() {
-		GameObject appearanceEffectInstance = Instantiate(this.appearanceEffectObj) as GameObject;
+		GameObject appearanceEffectInstance = Instantiate(this.appearanceEffectObj);
 		appearanceEffectInstance.transform.SetParent(this.parentObj.transform, false);
 	}
 	

@@ -29,9 +29,9 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Runtime.Clone(original); }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            Object copy = Runtime.Clone(original);
+            T copy = (T)Runtime.Clone(original);
             if (copy is GameObject go) go.transform.position = position;
             return copy;
         }
