@@ -358,15 +358,14 @@ public class Main : MonoBehaviour {
 
 	private void resetBulletAtRandom() {
 		DestroyChildObject(bulletObj);
-		var castItemData = nextBulletData;
-		bulletInstance                      = Instantiate(castItemData.entity);
+		bulletInstance                      = Instantiate(nextBulletData.entity);
 		bulletInstance.transform.SetParent(bulletObj.transform, false);
 		bulletInstance.transform.localPosition = launchPadObj.transform.position;
-		bulletInstance.name                 = castItemData.name;
+		bulletInstance.name                 = nextBulletData.name;
 		bulletSartScale                     = bulletInstance.transform.localScale;
 		// Items worth more points swing the gauge faster: point 850 doubles guageSpeed, point 0
 		// leaves it unchanged.
-		guageSpeedCorrected                 = guageSpeed * (1f + castItemData.point / 850f);
+		guageSpeedCorrected                 = guageSpeed * (1f + nextBulletData.point / 850f);
 		
 		shadowInstance                      = Instantiate(shadowBulletObj);
 		shadowInstance.transform.SetParent(bulletObj.transform, false);
@@ -556,12 +555,8 @@ public class Main : MonoBehaviour {
 
     private IEnumerator showIntersAdCoroutine()
     {
-        IEnumerator ie;
-
-        ie = SingletonMonoBehaviour<AdfurikunManager>.Instance.asyncLoadjson();
-
-        Coroutine croutine = StartCoroutine(ie);
-        yield return croutine;
+        IEnumerator ie = SingletonMonoBehaviour<AdfurikunManager>.Instance.asyncLoadjson();
+        yield return StartCoroutine(ie);
 
         JsonData jd = (JsonData)ie.Current;
 

@@ -62,9 +62,7 @@ public class TitleSceneController : MonoBehaviour {
         } else {
 			// そのほか初回起動
             IEnumerator ie = SingletonMonoBehaviour<AdfurikunManager>.Instance.asyncLoadjson();
-            Coroutine croutine = StartCoroutine(ie);
-			
-            yield return croutine;
+            yield return StartCoroutine(ie);
             // The loader coroutine's last yielded value is read as the config object.
             JsonData jd = (JsonData)ie.Current;
 

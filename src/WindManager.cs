@@ -51,7 +51,6 @@ public class WindManager : SingletonMonoBehaviour<WindManager>
 
     public void UpdateWindAtInterval()
     {
-        int comboCount = SingletonMonoBehaviour<UserStateManager>.Instance.comboCount;
         // Wind only changes once the combo reaches 10 and the interval has passed.
         if (SingletonMonoBehaviour<UserStateManager>.Instance.comboCount < 10 || Time.time < nextResetTime)
         {
