@@ -89,12 +89,12 @@ public class Bullet : MonoBehaviour {
 		string tagName = this.gameObject.tag;
 		// A sumo throw always uses its own sound; otherwise the sound steps up at combo 5 and 10,
 		// read before the combo is incremented.
-		string successseType =
+		string successSeType =
 			tagName == "SumoWrestler" ? "SumoHit" :
 			UserStateManager.Instance.comboCount < 5 ? "Success01" :
 			UserStateManager.Instance.comboCount < 10 ? "Success02" :
 			"Success03";
-		AudioManager.Instance.ControllSE(successseType, "Play");
+		AudioManager.Instance.ControllSE(successSeType, "Play");
 		// The cut-in reads the current combo bonus, so it runs before IncrementComboCount.
 		CutinManager.Instance.DispCutinBucket(this.gameObject.tag);
 		UserStateManager.Instance.IncrementComboCount();

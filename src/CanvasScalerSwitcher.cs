@@ -13,9 +13,9 @@ public class CanvasScalerSwitcher : MonoBehaviour
     void Awake()
     {
         float baseRatio = (float)Screen.height / (float)Screen.width;
-		float wateRatio = this.height / this.width;
+		float wantedRatio = this.height / this.width;
 
-		if (wateRatio > baseRatio){
+		if (wantedRatio > baseRatio){
 			this.gameObject.GetComponent<CanvasScaler>().matchWidthOrHeight = 1f;
 		} else{
             this.gameObject.GetComponent<CanvasScaler>().matchWidthOrHeight = 0;

@@ -19,13 +19,13 @@ public class DataLoader : MonoBehaviour {
 
 	void Awake(){
         LoadData();
-		StartCoroutine ("_cor");
+		StartCoroutine ("PollData");
 	}
 
 	void Update () {
 	}
 
-	private IEnumerator _cor(){
+	private IEnumerator PollData(){
 		while(true) {
             // データを読み込む
             LoadData();

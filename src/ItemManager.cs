@@ -74,7 +74,7 @@ public class ItemManager : SingletonMonoBehaviour<ItemManager>
         return this.itemList.Where(x => x.entity.tag == _name).First();
     }
 
-    public List<ItemDataStruct> getItemDatasgetAtUseble()
+    public List<ItemDataStruct> getItemDatasAtUseble()
     {
         return this.itemList.Where(x => x.canUse == true).ToList();
     }
@@ -144,17 +144,17 @@ public class ItemManager : SingletonMonoBehaviour<ItemManager>
         int nextItemPrice = int.MaxValue;
         ItemDataStruct nextItemData = CreateInstance<ItemDataStruct>();
 
-        bool canBeLaid = false;
+        bool isFound = false;
         foreach (ItemDataStruct data in list){
             if (data.canUse || data.price > nextItemPrice){
                 continue;
             }
-            canBeLaid = true;
+            isFound = true;
             nextItemData = data;
             nextItemPrice = data.price;
         }
 
-        return canBeLaid ? nextItemData : null;
+        return isFound ? nextItemData : null;
     }
 
     /// <summary>
@@ -167,29 +167,29 @@ public class ItemManager : SingletonMonoBehaviour<ItemManager>
 
         int nextTargetPrice = int.MaxValue;
         TargetDataStruct nextTargetData = CreateInstance<TargetDataStruct>();
-        bool canBeLaid = false;
+        bool isFound = false;
         foreach (TargetDataStruct data in list)
         {
-            bool userCollectionListFlg = false;
+            bool loginBonusFlg = false;
             foreach (int i in SingletonMonoBehaviour<LoginManager>.Instance.idList){
                 if (data.id == i){
-                    userCollectionListFlg = true;
+                    loginBonusFlg = true;
                     break;
                 }
             }
 
             bool userItemFlg = SingletonMonoBehaviour<StorageManager>.Instance.loadUserCollection(data.id);
 
-            if (userItemFlg || userCollectionListFlg || data.price > nextTargetPrice)
+            if (userItemFlg || loginBonusFlg || data.price > nextTargetPrice)
             {
                 continue;
             }
-            canBeLaid = true;
+            isFound = true;
             nextTargetData = data;
             nextTargetPrice = data.price;
         }
 
-        return canBeLaid ? nextTargetData : null;
+        return isFound ? nextTargetData : null;
     }
 
     /// <summary>

@@ -43,7 +43,7 @@ public class Main : MonoBehaviour {
 	private Vector3 cursorStartRectPosition;
     private Vector3 arrowStartEulerAngles;
     private Vector3 dragStartPosition;
-    private Vector3 bulletSartScale;
+    private Vector3 bulletStartScale;
 
     private float launchPower = 0f;
     private Boolean isDragStarted = false;
@@ -170,7 +170,7 @@ public class Main : MonoBehaviour {
 				dragStartPosition = Input.mousePosition;
 			}
 			if (Input.GetMouseButton(0)) {
-				Draging();
+				Dragging();
 			}
 			if (isDragStarted && Input.GetMouseButtonUp(0)) {
 				isDragStarted = false;
@@ -178,7 +178,7 @@ public class Main : MonoBehaviour {
 			}
 		}else {
 			// Scale grows with depth: z=0 gives 1.4x the start scale, z=200 gives 5.4x.
-			bulletInstance.transform.localScale = bulletSartScale * (1.4f + bulletInstance.transform.localPosition.z * 4.0f / 200.0f);
+			bulletInstance.transform.localScale = bulletStartScale * (1.4f + bulletInstance.transform.localPosition.z * 4.0f / 200.0f);
 			SetSortingLayer();
 			AddWindForce();
 			MoveShadow();
@@ -193,7 +193,7 @@ public class Main : MonoBehaviour {
 		launchPadAnime.AppendInterval(0.2f);
 		launchPadAnime.Append(bulletInstance.transform.DOLocalMove(launchPadObj.transform.position, 0.2f));
 	}
-	private void Draging() {
+	private void Dragging() {
 		Vector3 drag = dragStartPosition - Input.mousePosition;
 		// A drag shorter than mimDrag, or with the pointer ending above its start, cancels aiming
 		// and returns the bullet to the pad.
@@ -214,26 +214,26 @@ public class Main : MonoBehaviour {
 		}
 
 		// 矢印を回す
-		float totation = Mathf.Rad2Deg * (Mathf.Atan2(drag.y, drag.x) - Mathf.PI / 2);
-		float correctedTotation;
-		if (totation < -maxDeg){
-			correctedTotation = -maxDeg;
-		} else if (totation > maxDeg){
-			correctedTotation = maxDeg;
+		float rotation = Mathf.Rad2Deg * (Mathf.Atan2(drag.y, drag.x) - Mathf.PI / 2);
+		float correctedRotation;
+		if (rotation < -maxDeg){
+			correctedRotation = -maxDeg;
+		} else if (rotation > maxDeg){
+			correctedRotation = maxDeg;
 		}else {
-			correctedTotation = totation;
+			correctedRotation = rotation;
 		}
 
-		arrowObj.transform.localEulerAngles = new Vector3(arrowStartEulerAngles.x, arrowStartEulerAngles.y, correctedTotation);
+		arrowObj.transform.localEulerAngles = new Vector3(arrowStartEulerAngles.x, arrowStartEulerAngles.y, correctedRotation);
 
 		// ゲージをループさせる
 		// ついでにlaunchPowerを更新
 		launchPower = Mathf.Sin(Time.time * guageSpeedCorrected + Mathf.PI) / 2 + 0.5f;
-		Vector3 cursorPotion = cursorStartRectPosition;
+		Vector3 cursorPosition = cursorStartRectPosition;
 		// The cursor travels the gauge height minus its own height, so at launchPower 1 its top
 		// meets the gauge's top.
-		cursorPotion.y += launchPower * (gaugeObj.GetComponent<RectTransform>().rect.height - cursorObj.GetComponent<RectTransform>().rect.height);
-		cursorObj.GetComponent<RectTransform>().anchoredPosition = cursorPotion;
+		cursorPosition.y += launchPower * (gaugeObj.GetComponent<RectTransform>().rect.height - cursorObj.GetComponent<RectTransform>().rect.height);
+		cursorObj.GetComponent<RectTransform>().anchoredPosition = cursorPosition;
     }
 
 	private void Launch() {
@@ -362,7 +362,7 @@ public class Main : MonoBehaviour {
 		bulletInstance.transform.SetParent(bulletObj.transform, false);
 		bulletInstance.transform.localPosition = launchPadObj.transform.position;
 		bulletInstance.name                 = nextBulletData.name;
-		bulletSartScale                     = bulletInstance.transform.localScale;
+		bulletStartScale                    = bulletInstance.transform.localScale;
 		// Items worth more points swing the gauge faster: point 850 doubles guageSpeed, point 0
 		// leaves it unchanged.
 		guageSpeedCorrected                 = guageSpeed * (1f + nextBulletData.point / 850f);
@@ -421,7 +421,7 @@ public class Main : MonoBehaviour {
 			}
 		}
 		// Falls back to every usable item when no chosen target offers a usable one.
-		itemList = itemList.Count == 0 ? SingletonMonoBehaviour<ItemManager>.Instance.getItemDatasgetAtUseble() : itemList;
+		itemList = itemList.Count == 0 ? SingletonMonoBehaviour<ItemManager>.Instance.getItemDatasAtUseble() : itemList;
 
 		// ターゲットリストから抽出できなかった場合、使用済みアイテムリストから抽出
 		var itemIndex     = Mathf.FloorToInt(UnityEngine.Random.Range(0, itemList.Count));
@@ -562,11 +562,11 @@ public class Main : MonoBehaviour {
 
         DateTime adinterTime = SingletonMonoBehaviour<StorageManager>.Instance.loadAdinter2Time();
         DateTime nowTime     = DateTime.Now;
-        TimeSpan sa          = nowTime - adinterTime;
+        TimeSpan elapsed     = nowTime - adinterTime;
 
         // An interstitial needs more than adinter_time2 seconds since the last one, then a 1 in
         // adinter_step2 chance.
-        if (sa > new TimeSpan(0, 0, jd.adinter_time2) && jd.adinter_step2 > 0 && UnityEngine.Random.Range(0, jd.adinter_step2) == 0)
+        if (elapsed > new TimeSpan(0, 0, jd.adinter_time2) && jd.adinter_step2 > 0 && UnityEngine.Random.Range(0, jd.adinter_step2) == 0)
         {
             yield return new WaitForSeconds(0.5f);
             SingletonMonoBehaviour<AdfurikunManager>.Instance.showAdfurikunIntersAd(0);

@@ -113,11 +113,11 @@ public class TextManager : SingletonMonoBehaviour<TextManager>
     {
         // Result fields are blanked rather than zeroed so they appear one by one as
         // CalculateResult fills them.
-        string zeroValue = string.Empty;
-        resultScoreTextComp.text = zeroValue;
-        playCountTextComp.text = zeroValue;
-        finalScoreTextComp.text = zeroValue;
-        gotPointTextComp.text = zeroValue;
+        string blankValue = string.Empty;
+        resultScoreTextComp.text = blankValue;
+        playCountTextComp.text = blankValue;
+        finalScoreTextComp.text = blankValue;
+        gotPointTextComp.text = blankValue;
     }
 
     /// <summary>

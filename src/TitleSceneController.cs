@@ -68,11 +68,11 @@ public class TitleSceneController : MonoBehaviour {
 
             DateTime adinterTime = SingletonMonoBehaviour<StorageManager>.Instance.loadAdinter1Time();
             DateTime nowTime = DateTime.Now;
-            TimeSpan sa = nowTime - adinterTime;
+            TimeSpan elapsed = nowTime - adinterTime;
 
             // With adinter_step1 = 3, Random.Range(0, 3) returns 0, 1 or 2, so one chance in three
             // once the interval has passed.
-            if(sa > new TimeSpan(0,0,jd.adinter_time1) && jd.adinter_step1 > 0 && UnityEngine.Random.Range(0, jd.adinter_step1) == 0) {
+            if(elapsed > new TimeSpan(0,0,jd.adinter_time1) && jd.adinter_step1 > 0 && UnityEngine.Random.Range(0, jd.adinter_step1) == 0) {
                 yield return new WaitForSeconds(0.5f);
                 SingletonMonoBehaviour<AdfurikunManager>.Instance.showAdfurikunIntersAd(0);
                 SingletonMonoBehaviour<StorageManager>.Instance.saveAdinter1Time(DateTime.Now);

@@ -69,7 +69,7 @@ public class UCTextManager : SingletonMonoBehaviour<UCTextManager> {
 	public Dictionary<int, bool> targetUnlockAvailableDict = new Dictionary<int, bool>();
 
 	void Start () {
-		StartCoroutine ("_cor");
+		StartCoroutine ("RefreshPointAndAlert");
 	}
 	
 	void Update () {
@@ -100,7 +100,7 @@ public class UCTextManager : SingletonMonoBehaviour<UCTextManager> {
     /// Refreshes points and the alert every 1.5 s, matching the DataLoader poll, so the alert can
     /// trail one cycle behind.
     /// </summary>
-    private IEnumerator _cor() {
+    private IEnumerator RefreshPointAndAlert() {
         while(true) {
             // 現在の所持ポイントを表示
             remainPointTextObj.GetComponent<Text>().text = string.Format("{0:#,##0}", SingletonMonoBehaviour<StorageManager>.Instance.loadTotalPoint()) + "P";
@@ -135,14 +135,14 @@ public class UCTextManager : SingletonMonoBehaviour<UCTextManager> {
 		switch(category) {
 			case Category.bullet:
 				str =
-					"レア度" + "\t" + "：" + "\u3000" + convertRarelityToStars(dispRarity) + "\n" +
+					"レア度" + "\t" + "：" + "\u3000" + convertRarityToStars(dispRarity) + "\n" +
 					"タイプ" + "\t" + "：" + "\u3000" + dispType + "\n" +
 					"重さ"   + "\t" + "\t" + "：" + "\u3000" + dispWeighit + "\n"+
 					"ポイント" + "：" + "\u3000" + dispPoint + "P";
 				break;
 			case Category.target:
 				str =
-					"レア度" + "\t" + "：" + "\u3000" + convertRarelityToStars(dispRarity) + "\n" +
+					"レア度" + "\t" + "：" + "\u3000" + convertRarityToStars(dispRarity) + "\n" +
 					"タイプ" + "\t" + "：" + "\u3000" + dispType + "\n" +
 					"重さ"   + "\t" + "\t" + "：" + "\u3000" + dispWeighit + "\n" +
 					"撃退数" + "\t" + "：" + "\u3000" + dispHitCount;
@@ -204,7 +204,7 @@ public class UCTextManager : SingletonMonoBehaviour<UCTextManager> {
 	/// <summary>
 	/// Ranks beyond four produce no stars.
 	/// </summary>
-	private string convertRarelityToStars(Rarity rarity) {
+	private string convertRarityToStars(Rarity rarity) {
 		string str =
 			rarity == Rarity.one   ? "★" :
 			rarity == Rarity.two   ? "★★" :

@@ -194,7 +194,7 @@ public class UserStateManager : SingletonMonoBehaviour<UserStateManager>
     {
         // Each hit adds the bonus for its new count, e.g. hits 1-9 add 1 each, so combo 9 totals
         // 1+9 = 10.
-        float comboBonus = 
+        float addComboBonus = 
             (comboNum < 10) ? 1 :
             (comboNum < 20) ? 2 :
             (comboNum < 30) ? 5 :
@@ -205,7 +205,7 @@ public class UserStateManager : SingletonMonoBehaviour<UserStateManager>
             (comboNum < 80) ? 80 :
             (comboNum < 90) ? 100 :
             (comboNum < 100) ? 200 : 250;
-        return comboBonus;
+        return addComboBonus;
     }
 
     public float getTotalBonusRate()

@@ -116,7 +116,7 @@ public class CollectionTests : Harness
         Run("click BtnCloseResult");
         Assert.False(Open("Result"));
         Run("scene game_scene");
-        Assert.Contains(ItemManager.Instance.getItemDataById(16), ItemManager.Instance.getItemDatasgetAtUseble());
+        Assert.Contains(ItemManager.Instance.getItemDataById(16), ItemManager.Instance.getItemDatasAtUseble());
     }
 
     [Fact]
