@@ -432,7 +432,7 @@ public class UserStateManager : SingletonMonoBehaviour<UserStateManager>
     private void ReportScore(long _score)
     {
         // The score is posted through Unity's Social API; the callback ignores its result.
-        Social.ReportScore(_score, "YOUR_LEADERBOARD_ID", success => {
+        Social.ReportScore(_score, GPGSIds.leaderboard_high_score, success => {
         });
     }
 
